@@ -1,0 +1,28 @@
+using System;
+
+// Simple class to use in order to track the time when the app is responsive and when it is not.
+public class DateTimeManager
+{
+	public DateTime timeOfPause;
+	public DateTime timeOfReturn;
+	
+	public DateTimeManager()
+	{
+		// Both stamps start at construction time so neither is ever default before the first
+		// pause.
+		timeOfPause = timeOfReturn = DateTime.Now;
+	}
+
+	/// <summary>
+	/// Despite the name, this records the current time as the pause time and returns it.
+	/// </summary>
+	public DateTime GetTimeWhenPause()
+	{
+		return this.timeOfPause = DateTime.Now;
+	}
+
+	public DateTime GetTimeWhenBackFromPause()
+	{
+		return this.timeOfReturn = DateTime.Now;
+	}
+}

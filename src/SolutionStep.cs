@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Each constructor sets only one of rangeElements or warpElements. SolutionLoader reads only
+/// rangeElements.
+/// </summary>
+[System.Serializable]
+public class SolutionStep
+{
+    public RangeElement rangeElements;
+
+    public WarpElement warpElements;
+
+    public Vector2 direction;
+
+    public SolutionStep(Vector2 dir, RangeElement rangeElement)
+    {
+        direction = dir;
+        rangeElements = rangeElement;
+    }
+
+    public SolutionStep(Vector2 dir, WarpElement warpElement)
+    {
+        direction = dir;
+        warpElements = warpElement;
+    }
+}
