@@ -303,9 +303,13 @@ public class UIButtons
     }
 
     public IEnumerator PlayUnlockedLevel(){
+        return PlayLevel(_playerData.UnlockedLevel);
+    }
+
+    public IEnumerator PlayLevel(int level){
         // New background pieces start fully transparent when coming from the menu.
         BackgroundElement.INITIAL_ALPHA = 0f;
-        _playerData.CurrentLevel = _playerData.UnlockedLevel;
+        _playerData.CurrentLevel = level;
         _konamiManager.OnOffKonamiObjects();
         _gameManager.screens = GameManager.Screens.level;
         FadeAnimation();
@@ -313,7 +317,7 @@ public class UIButtons
         
         _gameManager.objectFromMenu.SetActive(false);
         _gameManager.packs.gameObject.SetActive(false);
-        mono.StartCoroutine(_menuToLevelTransition.BeginTransition(mono, _playerData.UnlockedLevel));
+        mono.StartCoroutine(_menuToLevelTransition.BeginTransition(mono, level));
     }
 
     public IEnumerator GoToPackSelection(){

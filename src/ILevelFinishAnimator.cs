@@ -1,0 +1,6 @@
+public interface ILevelFinishAnimator
+{
+    void Animate();
+
+    void ProcessInput();
+}
