@@ -44,7 +44,9 @@ public static class Scene
         GameObject optionButton = PrefabButton("FullscreenPanelOptionButton", 100, "LeftLabel", "RightLabel");
         Resources.Register("Prefabs/Menu/FullscreenPanelOptionButton", optionButton);
         Resources.Register("Prefabs/Menu/FullscreenPanelTextOnlyButton", PrefabButton("FullscreenPanelTextOnlyButton", 80, "Label"));
-        Resources.Register("Prefabs/Menu/ClosePanel", PrefabButton("ClosePanel", 80, "Label"));
+        GameObject closePanel = PrefabButton("ClosePanel", 80, "Label");
+        closePanel.GetComponentInChildren<Text>().text = "X";
+        Resources.Register("Prefabs/Menu/ClosePanel", closePanel);
         GameObject packButton = PrefabButton("PackButton", 100, "Text");
         packButton.AddComponent<PackButton>();
         GameObject levelButton = PrefabButton("LevelButton", 100, "Text");
@@ -125,9 +127,12 @@ public static class Scene
         Button(bottom.transform, "Home_btn", gm.ButtonHome, "HOME");
         gm.restart = Button(bottom.transform, "Restart_btn", gm.ButtonRestartLevel, "RESTART").gameObject.AddComponent<Animator>();
         Button(bottom.transform, "Undo_btn", gm.ButtonDoUndo, "UNDO");
-        gm.hintText = Button(bottom.transform, "Hint_btn", gm.LoadStepSolution, "HINT").GetComponentInChildren<Text>();
-        gm.store_Btn = Button(bottom.transform, "Store_btn", gm.OpenPanelBuy, "STORE").gameObject;
+        Button(bottom.transform, "Hint_btn", gm.LoadStepSolution, "HINT");
         gm.bottomObjects = new GameObject[] { bottom };
+
+        GameObject header = Make("Header", ui);
+        gm.hintText = Text(header.transform, "HintCount", "");
+        gm.store_Btn = Button(header.transform, "Store_btn", gm.OpenPanelBuy, "STORE").gameObject;
 
         GameObject levelEditor = Make("LevelEditorPanel", ui);
         gm.saveSolutionsBtn = Button(levelEditor.transform, "SaveSolutions_btn", gm.EnableOrDisableSaveSolution, "RECORD", "NotChange").GetComponent<Image>();
