@@ -73,7 +73,7 @@ public static class Program
                 break;
             case "net":
                 Application.internetReachability = words[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-                return null;
+                break;
             case "wait":
                 Engine.Run(Number(words[1]));
                 return null;
