@@ -91,7 +91,7 @@ public abstract class GameTest : IDisposable
         return data;
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         File.Delete(prefs);
         Assert.Empty(Engine.errors);
