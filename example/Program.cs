@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The host: loads the scene and plays it frame by frame from typed commands. Each input command
-/// lets one second of game time pass.
+/// (tap, swipe, press, key, net) lets one second of game time pass.
 /// </summary>
 public static class Program
 {
@@ -61,10 +61,11 @@ public static class Program
                 Input.SetTouches(new Touch { position = ToScreen(end.x, end.y), phase = TouchPhase.Ended });
                 break;
             case "press":
-                Button button = FindButton(line.Substring(line.IndexOf(' ') + 1).Trim());
+                string name = line.Substring(line.IndexOf(' ') + 1).Trim();
+                Button button = FindButton(name);
                 if (button == null)
                 {
-                    return "no button " + words[1] + "\n";
+                    return "no button " + name + "\n";
                 }
                 button.onClick.Invoke();
                 break;

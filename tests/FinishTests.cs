@@ -17,6 +17,10 @@ public class FinishTests : GameTest
         string screen = Run("tap 0 0", "show");
         Assert.Contains("LevelText: 2", screen);
         Assert.EndsWith(".....\n.....\n.2.G.\n.....\n.....\n", screen);
+
+        Run("tap 1 2", "tap 0 2", "press UNDO");
+        Assert.Equal(1, Player.Undos);
+        Assert.Equal("touchable", gm.board[1, 2].tag);
     }
 
     [Fact]
