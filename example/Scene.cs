@@ -33,6 +33,7 @@ public static class Scene
         finish.AddComponent<Animator>().enabled = false;
         GameObject extensionBlock = Sprite("ExtensionBlock", null, "Blocks");
         extensionBlock.AddComponent<Animator>();
+        GameObject warpElement = Sprite("WarpElement", null, "warp");
         GameObject chessPiece = Sprite("ChessPiece", null, "Untagged");
         chessPiece.AddComponent<BackgroundElement>();
         Resources.Register("Prefabs/Level/ChessPiece", chessPiece);
@@ -79,9 +80,7 @@ public static class Scene
         gm.rangeElementBlock_prefab = piece;
         gm.finish_prefab = finish;
         gm.extensionBlock_prefab = extensionBlock;
-        Engine.CreatingAssets = true;
-        gm.warpElementPrefab = Sprite("WarpElement", null, "warp");
-        Engine.CreatingAssets = false;
+        gm.warpElementPrefab = warpElement;
         gm.soundOn = new Sprite { name = "sound_on" };
         gm.soundOff = new Sprite { name = "sound_off" };
         gm.delay = 0.25f;
