@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games (platform, local sign-in, saved games): local, in-memory, synchronous.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine.SocialPlatforms;
@@ -117,15 +118,29 @@ namespace GooglePlayGames.BasicApi.SavedGame
     }
 
     // Slots live in a process-wide store (by filename), so they survive PlayGamesPlatform.Activate.
+    // With a FilePath they are read from that file and written back to it on each commit.
     public class SavedGameClient : ISavedGameClient
     {
         private class Slot { public byte[] Data; public DateTime Modified; }
-        private static readonly SortedDictionary<string, Slot> _slots = new SortedDictionary<string, Slot>(StringComparer.Ordinal);
+        private static SortedDictionary<string, Slot> _slots = new SortedDictionary<string, Slot>(StringComparer.Ordinal);
+        private static string _path;
         private readonly ILocalUser _user;
 
         public SavedGameClient(ILocalUser user) { _user = user; }
 
         public static void Clear() { _slots.Clear(); }
+
+        public static string FilePath
+        {
+            get { return _path; }
+            set
+            {
+                _path = value;
+                _slots = new SortedDictionary<string, Slot>(StringComparer.Ordinal);
+                if (_path == null || !File.Exists(_path)) return;
+                foreach (var kv in Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Slot>>(File.ReadAllText(_path))) _slots[kv.Key] = kv.Value;
+            }
+        }
 
         private static SavedGameMetadata Meta(string filename, bool open)
         {
@@ -148,6 +163,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             if (!_user.authenticated) { callback?.Invoke(SavedGameRequestStatus.AuthenticationError, null); return; }
             if (metadata == null || !metadata.IsOpen || updatedBinaryData == null) { callback?.Invoke(SavedGameRequestStatus.BadInputError, null); return; }
             _slots[metadata.Filename] = new Slot { Data = (byte[])updatedBinaryData.Clone(), Modified = DateTime.Now };
+            if (_path != null) File.WriteAllText(_path, Newtonsoft.Json.JsonConvert.SerializeObject(_slots, Newtonsoft.Json.Formatting.Indented));
             UnityEngine.Debug.Log("Play Games: saved game '" + metadata.Filename + "' written (" + updatedBinaryData.Length + " bytes)");
             callback?.Invoke(SavedGameRequestStatus.Success, Meta(metadata.Filename, false));
         }
