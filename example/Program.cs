@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using Firebase.RemoteConfig;
+using GooglePlayGames.BasicApi.SavedGame;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -21,6 +25,14 @@ public static class Program
             if (args[i] == "--data") dataPath = Path.GetFullPath(args[++i]);
             else if (args[i] == "--prefs") prefsPath = args[++i];
             else if (args[i] == "--editor") editor = true;
+            else if (args[i] == "--cloud") SavedGameClient.FilePath = args[++i];
+            else if (args[i] == "--remote-config")
+            {
+                foreach (KeyValuePair<string, object> value in JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(args[++i])))
+                {
+                    FirebaseRemoteConfig.SetServerValue(value.Key, value.Value);
+                }
+            }
         }
 
         Scene.Load(dataPath, prefsPath, editor);
