@@ -122,7 +122,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public class SavedGameClient : ISavedGameClient
     {
         private class Slot { public byte[] Data; public DateTime Modified; }
-        private static SortedDictionary<string, Slot> _slots = new SortedDictionary<string, Slot>(StringComparer.Ordinal);
+        private static readonly SortedDictionary<string, Slot> _slots = new SortedDictionary<string, Slot>(StringComparer.Ordinal);
         private static string _path;
         private readonly ILocalUser _user;
 
@@ -136,7 +136,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             set
             {
                 _path = value;
-                _slots = new SortedDictionary<string, Slot>(StringComparer.Ordinal);
+                _slots.Clear();
                 if (_path == null || !File.Exists(_path)) return;
                 foreach (var kv in Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Slot>>(File.ReadAllText(_path))) _slots[kv.Key] = kv.Value;
             }
