@@ -93,7 +93,7 @@ public class AdManager : MonoBehaviour
 
 	private void InitializePlatform()
 	{
-		Advertisement.Initialize(_idAndroid, true);
+		Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? _idIOS : _idAndroid, true);
 	}
 
 	public bool IsShowingAd()

@@ -27,7 +27,7 @@ public class Analytics
         if (_dependencyStatus != DependencyStatus.Available)
         {
             // The continuation runs on a task thread, not Unity's main thread, so Init returns
-            // before Firebase is ready and early Log calls can run before InitializeFirebase.
+            // before Firebase is ready, and Log and Set calls made before the recheck are dropped.
             FirebaseApp.FixDependenciesAsync().ContinueWith(task =>
             {
                 // Another attempt to check if the dependencies are resolved.
@@ -67,6 +67,7 @@ public class Analytics
 
     public void SetAdUserProperties(RemoteConfig remoteConfig)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         // User property values must be strings, so each number or bool is joined onto an empty
         // string; a bool is sent as "True" or "False".
         FirebaseAnalytics.SetUserProperty(USER_PROPERTY_TIME_TO_FIRST_AD_IN_SECS, "" + remoteConfig.GetTimeToFirstAdInSecs());
@@ -77,6 +78,7 @@ public class Analytics
 
     public void SetCoreUserProperties(PlayerData playerData)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         // CurrentLevel goes under "level_idx" while UnlockedLevel goes under "level", so the
         // property names do not match the field names.
         FirebaseAnalytics.SetUserProperty(USER_PROPERTY_CURRENT_LEVEL, "" + playerData.CurrentLevel);
@@ -95,11 +97,13 @@ public class Analytics
 
     public void SetCurrencyUserProperty(string isoCurrencyCode)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.SetUserProperty(USER_PROPERTY_CURRENCY_ISO, isoCurrencyCode);
     }
 
     public void SetAppVersionProperty(string version)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.SetUserProperty(USER_PROPERTY_APP_VERSION, version);
     }
 
@@ -110,6 +114,7 @@ public class Analytics
     // Level up
     public void LogLevelFinish(int level)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         // Each event is sent twice: a standard Firebase event for built-in reports and a custom
         // event with the level in its name, so each level gets its own event name in the console.
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventLevelUp, FirebaseAnalytics.ParameterLevel, level);
@@ -119,6 +124,7 @@ public class Analytics
     // Post Score
     public void LogLevelRestart(int level)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         // The standard post-score event carries the level number as its score, so its score values
         // count restarts per level and not points.
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventPostScore, FirebaseAnalytics.ParameterScore, level);
@@ -128,6 +134,7 @@ public class Analytics
     // Select Content
     public void LogLevelUndo(int level)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventSelectContent, FirebaseAnalytics.ParameterContentType, "undo " + level);
         FirebaseAnalytics.LogEvent("level_undo_" + level, FirebaseAnalytics.ParameterLevel, level);
     }
@@ -138,6 +145,7 @@ public class Analytics
 
     public void LogInitialAdShow(int level, int initialAdDelay, int adInterval)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         // Delay and interval are packed into one underscore-joined string, e.g. level 5, delay 60,
         // interval 120 gives "5_60_120", so one parameter holds all three numbers.
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventGenerateLead, FirebaseAnalytics.ParameterItemName, level + "_" + initialAdDelay + "_" + adInterval);
@@ -146,6 +154,7 @@ public class Analytics
 
     public void LogInitialAdMiss(int level, int initialAdDelay, int adInterval)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         // Initial and later ad misses both log the purchase-refund event with the same value
         // format; only the custom event name tells them apart.
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventPurchaseRefund, FirebaseAnalytics.ParameterValue, level + "_" + initialAdDelay + "_" + adInterval);
@@ -154,12 +163,14 @@ public class Analytics
 
     public void LogAdShow(int level, int initialAdDelay, int adInterval)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventEarnVirtualCurrency, FirebaseAnalytics.ParameterValue, level + "_" + initialAdDelay + "_" + adInterval);
         FirebaseAnalytics.LogEvent("ad_" + initialAdDelay + "_" + adInterval, FirebaseAnalytics.ParameterLevel, level);
     }
 
     public void LogAdMiss(int level, int initialAdDelay, int adInterval)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventPurchaseRefund, FirebaseAnalytics.ParameterValue, level + "_" + initialAdDelay + "_" + adInterval);
         FirebaseAnalytics.LogEvent("ad_miss_" + initialAdDelay + "_" + adInterval, FirebaseAnalytics.ParameterLevel, level);
     }
@@ -171,6 +182,7 @@ public class Analytics
     // Generate Lead
     public void LogHintPurchase(int level, int hintAmount, decimal price)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         // The standard event gets the price with its separator, but the custom name strips "." and
         // "," because event names allow only letters, digits and underscores; 1.99 becomes "199".
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventGenerateLead, FirebaseAnalytics.ParameterItemName, level + "_" + hintAmount + "_" + price);
@@ -182,6 +194,7 @@ public class Analytics
     // Earn Virtual Currency
     public void LogHintReward(int level, int hintAmount)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventEarnVirtualCurrency, FirebaseAnalytics.ParameterValue, level + "_" + hintAmount);
         // The plain event counts every reward, and the level-suffixed one splits those counts by
         // level and amount.
@@ -191,12 +204,14 @@ public class Analytics
 
     public void LogHintRewardSkipped(int level)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("hint_reward_skip", FirebaseAnalytics.ParameterLevel, level);
         FirebaseAnalytics.LogEvent("hint_reward_skip_" + level, FirebaseAnalytics.ParameterLevel, level);
     }
 
     public void LogHintRewardMiss(int level)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("hint_reward_miss", FirebaseAnalytics.ParameterLevel, level);
         FirebaseAnalytics.LogEvent("hint_reward_miss_" + level, FirebaseAnalytics.ParameterLevel, level);
     }
@@ -208,6 +223,7 @@ public class Analytics
     // next level button
     public void LogNextLevelClick(int currentLevel)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("next_level_click", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("next_level_click_" + currentLevel, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
@@ -215,41 +231,48 @@ public class Analytics
     // prev level button
     public void LogPrevLevelClick(int currentLevel)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("prev_level_click", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("prev_level_click_" + currentLevel, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
 
     public void LogHintShown(int currentLevel)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("hint_shown", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("hint_shown_" + currentLevel, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
 
     public void LogHintBuyPanelOpen(int currentLevel)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("hint_buy_panel_open", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("hint_buy_panel_open_" + currentLevel, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
 
     public void LogStoreClick()
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("store_click");
     }
 
     public void LogGoToMenuClick(int currentLevel)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("go_to_menu", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("go_to_menu_" + currentLevel, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
 
     public void LogShowSupportBuyDialog(int currentLevel)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("show_support_buy_dialog", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("show_support_buy_dialog_" + currentLevel, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
 
     public void LogShowSupportReviewDialog(int currentLevel, bool isAfterBuyDismissal)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("show_support_review_dialog", FirebaseAnalytics.ParameterLevel, currentLevel);
         // A bool joined into an event name is written as "True" or "False", e.g.
         // "show_support_review_dialog_12_True".
@@ -258,6 +281,7 @@ public class Analytics
 
     public void LogClickSupportBuyOption(int currentLevel, string iapPackId)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("click_support_buy_option", FirebaseAnalytics.ParameterLevel, currentLevel);
         // The pack id goes straight into the event name, so it has to keep to the characters
         // Firebase allows in event names.
@@ -266,44 +290,52 @@ public class Analytics
 
     public void LogClickSupportReviewOption(int currentLevel, bool isAfterBuyDismissal)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("click_support_review_option", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("click_support_review_option_" + currentLevel + "_" + isAfterBuyDismissal, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
 
     public void LogSupportBuyDismiss(int currentLevel)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("dismiss_support_buy_dialog", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("dismiss_support_buy_dialog_" + currentLevel, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
 
     public void LogSupportReviewDismiss(int currentLevel, bool isAfterBuyDismissal)
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("dismiss_support_review_dialog", FirebaseAnalytics.ParameterLevel, currentLevel);
         FirebaseAnalytics.LogEvent("dismiss_support_review_dialog_" + currentLevel + "_" + isAfterBuyDismissal, FirebaseAnalytics.ParameterLevel, currentLevel);
     }
 
     public void LogContactUsShowDialog()
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("show_contact_us_dialog");
     }
 
     public void LogContactUsCancelDialog()
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("cancel_contact_us_dialog");
     }
 
     public void LogContactUsReview()
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("option_contact_us_review");
     }
 
     public void LogContactUsTwitter()
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("option_contact_us_twitter");
     }
 
     public void LogContactUsEmail()
     {
+        if (_dependencyStatus != DependencyStatus.Available) return;
         FirebaseAnalytics.LogEvent("option_contact_us_email");
     }
 

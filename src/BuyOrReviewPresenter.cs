@@ -419,7 +419,7 @@ public class BuyOrReviewPresenter : MonoBehaviour {
 
         public void OnSelected(IAPOption iapOption) {
             _buyOrReviewPresenter.StartCoroutine(launchBuyAndClosePanel(iapOption));
-            _analytics.LogClickSupportBuyOption(_currentLevel, iapOption.IAPPackId);
+            _analytics.LogClickSupportBuyOption(_currentLevel, iapOption != null ? iapOption.IAPPackId : string.Empty);
         }
 
         private IEnumerator launchBuyAndClosePanel(IAPOption iapOption) {

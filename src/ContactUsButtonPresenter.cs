@@ -5,6 +5,7 @@ public class ContactUsButtonPresenter : MonoBehaviour {
 
     private Analytics _analytics;
     private ColorManager _colorManager;
+    private ContactUsDialogPresenter _dialogPresenter;
 
     public static ContactUsButtonPresenter CreateFromExistingGameObject(Analytics analytics, ColorManager colorManager) {
         // Needs a scene object named "Info_btn" that has a Button.
@@ -24,7 +25,9 @@ public class ContactUsButtonPresenter : MonoBehaviour {
     }
 
     public void ShowDialog() {
-        ContactUsDialogPresenter.Create(_analytics).Show();
+        // The dialog is made on the first tap and shown again on later ones.
+        if (_dialogPresenter == null) { _dialogPresenter = ContactUsDialogPresenter.Create(_analytics); }
+        _dialogPresenter.Show();
         // Runs after the dialog is created so the fade also tints the new dialog.
         _colorManager.UpdateColors();
     }

@@ -114,7 +114,7 @@ public class ContactUsDialogPresenter : MonoBehaviour
 			title.GetComponent<RectTransform>().localPosition = new Vector3(0, titleYPos, 0);
 			title.GetComponent<RectTransform>().localScale = Vector3.one;
 			title.GetComponent<RectTransform>().sizeDelta = new Vector2(titleWidth, titleHeight);
-			title.GetComponent<Text>().text = "Leave us a review, we reply everyday." +
+			title.GetComponent<Text>().text = "Leave us a review, we reply everyday. " +
 				"You can also tweet or email us.";
 
 			// First button sits just below the top third: with height 800, y = 400 - 293 = 106.

@@ -16,6 +16,7 @@ public class FadeBetweenModes : MonoBehaviour
         this.fadeImage.color = color;
         this.fadeImage.gameObject.SetActive(true);
         animation.Play("FadeAnimation", 0, 0f);
+        CancelInvoke();
         // Invoke looks the method up by name, so renaming Desativate breaks the call silently.
         Invoke("Desativate", time);
     }

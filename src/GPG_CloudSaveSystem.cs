@@ -216,12 +216,11 @@ public class GPG_CloudSaveSystem
                                         saveNameEditable,
                                         (SelectUIStatus status, ISavedGameMetadata saveGame) =>
                                         {
-                                            // Any result other than a selection reopens the
-                                            // picker, so cancelling never closes it and the
-                                            // callback only sees SavedGameSelected.
+                                            // Any result other than a selection leaves the
+                                            // picker closed, so the callback only sees
+                                            // SavedGameSelected.
                                             if (status != SelectUIStatus.SavedGameSelected)
                                             {
-                                                ShowSaveSystemUI(user, callback);
                                                 return;
                                             }
 

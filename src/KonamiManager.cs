@@ -91,7 +91,7 @@ public class KonamiManager : MonoBehaviour
 
     void CheckKonamiSequenceCapacity(string nameOfKonamiObject)
     {
-        if (this.konamiSequence.Length > 9) { this.konamiSequence = this.konamiSequence.Remove(0); }
+        if (this.konamiSequence.Length > 8) { this.konamiSequence = this.konamiSequence.Remove(0, 1); }
         GetNumberForKonamiSequence(nameOfKonamiObject);
     }
 

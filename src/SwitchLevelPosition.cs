@@ -103,12 +103,12 @@ public class SwitchLevelPosition
         {
             levelPack.packId = packId;
             levelPack.levels.Add(_lvlEditorManager.lvlPackLoader.levelNames[j]);
-            // A pack closes at j = 9, 19 and so on. Its colours come from index j - 1, e.g. j = 9
-            // uses entry 8.
-            if ((j + 1) % 10 == 0 && j > 0)
+            // A pack closes at j = 9, 19 and so on, or at the last level for a shorter last pack. Its
+            // colours are those of its closing level.
+            if ((j + 1) % 10 == 0 || j == _lvlEditorManager.lvlPackLoader.levelNames.Count - 1)
             {
-                levelPack.colorPrimaryPack = (Color32)_lvlEditorManager.lvlPackLoader.colorPrimaryPack[j - 1];
-                levelPack.colorSecundaryPack = (Color32)_lvlEditorManager.lvlPackLoader.colorSecundaryPack[j - 1];
+                levelPack.colorPrimaryPack = (Color32)_lvlEditorManager.lvlPackLoader.colorPrimaryPack[j];
+                levelPack.colorSecundaryPack = (Color32)_lvlEditorManager.lvlPackLoader.colorSecundaryPack[j];
                 SaveInTxt(levelPack, packId);
                 levelPack = new LevelPack();
                 levelPack.levels.Clear();

@@ -45,9 +45,6 @@ public class TutorialManager : MonoBehaviour
         gameManager.HideArrows();      
 
         pieceTutorial.SetActive(false);
-        // Because the restart text is hidden here first, the activeSelf check below is always
-        // false and its fade-out never runs.
-        triggerRestartTutorial.SetActive(false);
 
         textSquareTutorial.GetComponent<Text>().text = "1";
 
@@ -83,7 +80,6 @@ public class TutorialManager : MonoBehaviour
         fingerFirstTutorial.GetComponent<Animator>().Play("FingerSecondTutorial", 0, 0);
 
         pieceTutorial.SetActive(false);
-        triggerRestartTutorial.SetActive(false);
 
 
         textSquareTutorial.GetComponent<Text>().text = "2";

@@ -116,16 +116,16 @@ public class UIButtons
     }
 
     /// <summary>
-    /// Ignored while input is locked; the lock taken here is expected to be lifted by the level
-    /// load, which is not done in this method.
+    /// Ignored while input is locked; the lock taken here, only when a level is loaded, is lifted
+    /// by that level load.
     /// </summary>
     public void NextLevel(){
         if(_inputHandler.inputEnabled){
             _analytics.LogNextLevelClick(_playerData.CurrentLevel);
-            _inputHandler.SetInputEnabled(false);
             //Check to see if player is not at the last level
             if((_playerData.CurrentLevel + 1) <= _playerData.MaxLevel)
             {
+                _inputHandler.SetInputEnabled(false);
                 _playerData.CurrentLevel += 1;
                 // Stops every coroutine on mono, including any tutorial countdown or hint
                 // playback, before the new level starts loading.
@@ -144,10 +144,10 @@ public class UIButtons
     public void BackLevel(){
         if(_inputHandler.inputEnabled){
             _analytics.LogPrevLevelClick(_playerData.CurrentLevel);
-            _inputHandler.SetInputEnabled(false);
             //Check to see if player is not at the first level
             if((_playerData.CurrentLevel - 1) >= 0)
             {
+                _inputHandler.SetInputEnabled(false);
                 _playerData.CurrentLevel -= 1;
                 mono.StopAllCoroutines();
                 string levelToLoad = _levelPackLoader.levelNames[_playerData.CurrentLevel];

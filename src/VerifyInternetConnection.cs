@@ -58,7 +58,7 @@ public class VerifyInternetConnection : MonoBehaviour {
             // Confusing case logic if someone has carrier data network toggled
             // but there is not carrier data network available
             case NetworkReachability.ReachableViaCarrierDataNetwork:
-                isConnected = true;
+                isConnected = allowCarrierDataNetwork;
                 break;
 
             case NetworkReachability.ReachableViaLocalAreaNetwork:

@@ -180,7 +180,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
         }
 
         // No UI here: the first slot (by name) is selected at once, or a new slot name when none exists.
-        // Never answers a non-selection status, as callers that reopen the picker on those would loop forever.
         public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
             if (callback == null) return;

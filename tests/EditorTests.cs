@@ -14,13 +14,18 @@ public class EditorTests : GameTest
     [Fact]
     public void TwoLevelsAreSwappedInTheListAndThePackFile()
     {
+        string lastPack = Path.Combine(data, "Resources", "level_packs_9.json");
+        File.WriteAllText(lastPack, ReadResource("level_packs_9.json").Replace(",\"level96\",\"level97\",\"level98\",\"level99\",\"level100\"", ""));
         Start(data, true);
-        Player.UnlockedLevel = 5;
+        Player.UnlockedLevel = 94;
         Run("press LEVELS", "press PACK 1", "press 1", "press SWAP 1", "press >", "press SWAP 2");
 
         Assert.Equal(new[] { "level2", "level1", "level3" }, gm.levelPackLoader.levelNames.GetRange(0, 3));
         Assert.Contains("\"levels\":[\"level2\",\"level1\",\"level3\"", ReadResource("level_packs_0.json"));
         Assert.Contains(".....\n..1G.\n.....\n", Run("show"));
+
+        Run("press HOME", "press LEVELS", "press PACK 10", "press 94", "press SWAP 1", "press <", "press SWAP 2");
+        Assert.Contains("\"levels\":[\"level91\",\"level92\",\"level94\",\"level93\",\"level95\"]", ReadResource("level_packs_9.json"));
     }
 
     [Fact]

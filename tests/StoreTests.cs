@@ -40,6 +40,10 @@ public class StoreTests : GameTest
         Run("net off", "press STORE");
         Assert.False(gm.panelBuy.activeSelf);
         Assert.Contains("HintAlert/Text: NO CONNECTION", Run("show"));
+
+        Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+        Run("press STORE");
+        Assert.False(gm.panelBuy.activeSelf);
     }
 
     [Fact]
