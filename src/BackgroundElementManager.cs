@@ -95,7 +95,7 @@ public class BackgroundElementManager
 			for (int j = 0; j < rows; j++) {
 				// Tiles go one world unit apart, with column j on x and row i on y, starting at
 				// the origin.
-				GameObject go = (GameObject)UnityEngine.Object.Instantiate(backgroundPiece, new Vector2(j, i), Quaternion.identity);
+				GameObject go = UnityEngine.Object.Instantiate(backgroundPiece, new Vector2(j, i), Quaternion.identity);
 				SpriteRenderer spriteRenderer = go.GetComponent<SpriteRenderer>();
 				Color color = gameManager.colorManager.PrimaryColor();
 				// Each tile starts fully transparent with the primary color; Init then sets its

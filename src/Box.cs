@@ -34,7 +34,7 @@ public class Box : MonoBehaviour {
 
 	public void Initialize()
 	{
-		color = (Color32) GetComponent<SpriteRenderer>().color;
+		color = GetComponent<SpriteRenderer>().color;
 		gameManager = GameManager.GetInstance ();
 		tag = this.gameObject.tag;
 	}

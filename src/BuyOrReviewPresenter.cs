@@ -205,7 +205,7 @@ public class BuyOrReviewPresenter : MonoBehaviour {
             const int titleHeight = 3;
             // titleHeight is a divisor, so the title band is a third of the panel height. For a
             // 900-high panel the title sits at 450 - 300 * 0.1 = 420 and is 300 * 0.8 = 240 high.
-            GameObject title = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelTitle") as GameObject, Vector3.zero, Quaternion.identity);
+            GameObject title = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTitle"), Vector3.zero, Quaternion.identity);
 
             int titleWidth = (int)(panelRectTransform.sizeDelta.x * 0.8);
             title.transform.parent = panelTransform;
@@ -222,7 +222,7 @@ public class BuyOrReviewPresenter : MonoBehaviour {
             // at 120, 0 and -120, and firstButtonYPos ends at -240.
             int firstButtonYPos = (int)(panelRectTransform.sizeDelta.y / 2f - panelRectTransform.sizeDelta.y / titleHeight * 1.1);
             for (int i = 0; i < 3; i++) {
-                GameObject optionButton = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelOptionButton") as GameObject, Vector3.zero, Quaternion.identity);
+                GameObject optionButton = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelOptionButton"), Vector3.zero, Quaternion.identity);
                 optionButton.transform.parent = panelTransform;
                 optionButton.GetComponent<RectTransform>().localPosition = new Vector3(0f, firstButtonYPos, 0f);
                 optionButton.GetComponent<RectTransform>().localScale = Vector3.one;
@@ -231,7 +231,7 @@ public class BuyOrReviewPresenter : MonoBehaviour {
             }
 
             // No Thanks buttons
-            GameObject noThanksButton = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelTextOnlyButton") as GameObject, Vector3.zero, Quaternion.identity);
+            GameObject noThanksButton = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTextOnlyButton"), Vector3.zero, Quaternion.identity);
             // Uses the Y left one step below the last button, and integer division for
             // panelHeight/2. Continuing the example with a 60-high button: 450 - (-240) = 690,
             // (900 - 690 - 60) / 2 = 75, so Y = -240 - 75 = -315.
@@ -242,7 +242,7 @@ public class BuyOrReviewPresenter : MonoBehaviour {
             noThanksButton.transform.Find("Label").GetComponent<Text>().text = "No, thanks!";
 
             // Review button (replaces pack options)
-            GameObject reviewButton = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelTextOnlyButton") as GameObject, Vector3.zero, Quaternion.identity);
+            GameObject reviewButton = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTextOnlyButton"), Vector3.zero, Quaternion.identity);
             // Takes the Y of the middle option button, so the option buttons must be placed first.
             // The review buttons take over the option slots while those are hidden.
             int reviewButtonYPos = (int)optionButtons[1].GetComponent<RectTransform>().localPosition.y;
@@ -252,7 +252,7 @@ public class BuyOrReviewPresenter : MonoBehaviour {
             reviewButton.transform.Find("Label").GetComponent<Text>().text = "Rate game";
 
             // No Thanks button for review dialog
-            GameObject noThanksReviewButton = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelTextOnlyButton") as GameObject, Vector3.zero, Quaternion.identity);
+            GameObject noThanksReviewButton = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTextOnlyButton"), Vector3.zero, Quaternion.identity);
             // Relies on there being at least three option buttons.
             int noThanksReviewButtonYPos = (int)optionButtons[2].GetComponent<RectTransform>().localPosition.y;
             noThanksReviewButton.transform.parent = panelTransform;

@@ -179,14 +179,10 @@ public class ColorManager{
         Color currentColorSecundaryTemp = currentSecundaryColor;
         Color nextColorPrimary = PrimaryColor();
         Color nextColorSecundary = SecundaryColor();
-        Color current_aux = new Color();
-        Color current_sec_aux = new Color();
         float time = 0.0f;
         while (time <= 2f)
         {
-            current_aux = Color.Lerp(currentColorPrimaryTemp, nextColorPrimary, time);
-            current_sec_aux = Color.Lerp(currentColorSecundaryTemp, nextColorSecundary, time);
-            SetColorForAllObjects(current_aux, current_sec_aux);
+            SetColorForAllObjects(Color.Lerp(currentColorPrimaryTemp, nextColorPrimary, time), Color.Lerp(currentColorSecundaryTemp, nextColorSecundary, time));
             time += 0.03f;
             yield return new WaitForEndOfFrame();
         }

@@ -37,8 +37,8 @@ public class ColorPicker : MonoBehaviour{
     {
         for (int i = 0; i < GetPacksCount(); i++)
         {
-            primaryColor.Add( (Color)LoadLevelPackConfig(i).colorPrimaryPack);
-            secundaryColor.Add((Color)LoadLevelPackConfig(i).colorSecundaryPack);
+            primaryColor.Add(LoadLevelPackConfig(i).colorPrimaryPack);
+            secundaryColor.Add(LoadLevelPackConfig(i).colorSecundaryPack);
         }
     }
 
@@ -57,8 +57,8 @@ public class ColorPicker : MonoBehaviour{
         for (int i = 0; i < GetPacksCount(); i++)
         {
             LevelPack pack = LoadLevelPackConfig(i);
-            pack.colorPrimaryPack = (Color32)primaryColor[i];
-            pack.colorSecundaryPack = (Color32)secundaryColor[i];
+            pack.colorPrimaryPack = primaryColor[i];
+            pack.colorSecundaryPack = secundaryColor[i];
             System.IO.File.WriteAllText(Application.dataPath + "/Resources/level_packs_" + i +".json", JsonUtility.ToJson(pack));
        
         }

@@ -100,8 +100,8 @@ public class ContactUsDialogPresenter : MonoBehaviour
 			RectTransform rectDialog = dialogViews.GetDialogRectTransform();
 			Transform dialog = dialogViews.GetDialogTransform();
 			
-			GameObject title = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelTitle"),
-			                                 Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject title = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTitle"),
+			                                 Vector3.zero, Quaternion.identity);
 			
 			// The dialog height is split into thirds; the title takes 80% of the top third.
 			int titleHeight = (int)((rectDialog.sizeDelta.y / 3)*.80);
@@ -120,8 +120,8 @@ public class ContactUsDialogPresenter : MonoBehaviour
 			// First button sits just below the top third: with height 800, y = 400 - 293 = 106.
 			int yLevel = (int)((rectDialog.sizeDelta.y / 2) - ((rectDialog.sizeDelta.y / 3) * 1.1));
 
-			GameObject reviewButton = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelTextOnlyButton"),
-			                                  Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject reviewButton = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTextOnlyButton"),
+			                                  Vector3.zero, Quaternion.identity);
 			
 			reviewButton.transform.parent = dialog;
 			reviewButton.GetComponent<RectTransform>().localPosition = new Vector3(0, yLevel, 0);
@@ -132,22 +132,20 @@ public class ContactUsDialogPresenter : MonoBehaviour
 			yLevel -= (int)(reviewButton.GetComponent<RectTransform> ().sizeDelta.y*1.2);
 
 
-			GameObject twtrButton = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelTextOnlyButton"),
-			                                         Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject twtrButton = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTextOnlyButton"),
+			                                         Vector3.zero, Quaternion.identity);
 			
-			int twtrY = yLevel;
 			twtrButton.transform.parent = dialog;
-			twtrButton.GetComponent<RectTransform>().localPosition = new Vector3(0, twtrY, 0);
+			twtrButton.GetComponent<RectTransform>().localPosition = new Vector3(0, yLevel, 0);
 			twtrButton.GetComponent<RectTransform>().localScale = Vector3.one;
 			twtrButton.transform.Find ("Label").GetComponent<Text> ().text = "Twitter (@ExamplePuzzleGame)";
 			yLevel -= (int)(twtrButton.GetComponent<RectTransform> ().sizeDelta.y*1.2);
 
-			GameObject emailButton = GameObject.Instantiate(Resources.Load("Prefabs/Menu/FullscreenPanelTextOnlyButton"),
-			                                      Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject emailButton = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTextOnlyButton"),
+			                                      Vector3.zero, Quaternion.identity);
 			
-			int emailY = yLevel;
 			emailButton.transform.parent = dialog;
-			emailButton.GetComponent<RectTransform>().localPosition = new Vector3(0, emailY, 0);
+			emailButton.GetComponent<RectTransform>().localPosition = new Vector3(0, yLevel, 0);
 			emailButton.GetComponent<RectTransform>().localScale = Vector3.one;
 			emailButton.transform.Find ("Label").GetComponent<Text> ().text = "Email (support@game.example)";
 			yLevel -= (int)(emailButton.GetComponent<RectTransform> ().sizeDelta.y * 1.2);

@@ -72,8 +72,8 @@ public class DialogViews
 		Image innerPanelImage = innerPanelGo.AddComponent<Image>();
 
 		Animator anim = innerPanelGo.AddComponent<Animator>();
-		anim.runtimeAnimatorController = Resources.Load("Prefabs/Anims/Panel_Scale_In") as RuntimeAnimatorController;
-		GameObject closeBtn = GameObject.Instantiate (Resources.Load ("Prefabs/Menu/ClosePanel") as GameObject,
+		anim.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Prefabs/Anims/Panel_Scale_In");
+		GameObject closeBtn = GameObject.Instantiate (Resources.Load<GameObject>("Prefabs/Menu/ClosePanel"),
 		                                           Vector3.zero, Quaternion.identity);
 		// Passing false keeps the prefab's local layout rather than its world position.
 		closeBtn.transform.SetParent (innerPanelGo.transform, false);

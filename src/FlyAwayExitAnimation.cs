@@ -28,8 +28,7 @@ class FlyAwayExitAnimation : MonoBehaviour
 			// target but only reaches it asymptotically.
 			this.transform.localPosition = Vector3.Lerp (this.transform.localPosition, _targetPosition, Time.fixedDeltaTime * 2);
 			
-			Color newColor = Color.Lerp (this._spriteRenderer.color, this._targetColor, Time.fixedDeltaTime * 5);
-			this._spriteRenderer.color = newColor;
+			this._spriteRenderer.color = Color.Lerp (this._spriteRenderer.color, this._targetColor, Time.fixedDeltaTime * 5);
 		}
 	}
 	

@@ -26,8 +26,7 @@ public class FlyInEntranceAnimation : MonoBehaviour
 
 			// The alpha fades in ten times slower than the exit fade, so the sprite arrives before
 			// it is fully opaque.
-			Color newColor = Color.Lerp (this._spriteRenderer.color, this._targetColor, Time.fixedDeltaTime * .5f);
-			this._spriteRenderer.color = newColor;
+			this._spriteRenderer.color = Color.Lerp (this._spriteRenderer.color, this._targetColor, Time.fixedDeltaTime * .5f);
 		}
 	}
 

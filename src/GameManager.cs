@@ -231,7 +231,7 @@ public class GameManager : MonoBehaviour
         }
         objectFromLevelSelection.SetActive(false);
         objectFromMenu.SetActive(true);
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Application.targetFrameRate = 60;
 
         colorManager.SetColorForAllObjects(colorManager.PrimaryColor(), colorManager.SecundaryColor());
@@ -475,7 +475,7 @@ public class GameManager : MonoBehaviour
     
     public void UpdateFillAndText()
     {
-        progressBarFill.fillAmount = ((float) playerData.UnlockedLevel + 1) / (float) playerData.MaxLevel;
+        progressBarFill.fillAmount = ((float) playerData.UnlockedLevel + 1) / playerData.MaxLevel;
         numberOfLevelMenu.text = string.Empty + (this.playerData.UnlockedLevel + 1);
     }
     

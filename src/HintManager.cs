@@ -5,8 +5,6 @@ public class HintManager
     
     public int GetHintPersistance(int currentLevel)
     {
-        int hintPersistance = hintsPersistance[currentLevel];
-        hintPersistance++;
-        return hintsPersistance[currentLevel] = hintPersistance;
+        return ++hintsPersistance[currentLevel];
     }
 }

@@ -165,7 +165,7 @@ public class InputHandler : MonoBehaviour
             }
         }
         
-        if (_gameManager.playerData.UnlockedLevel == 1 && IsScreenPositionInsideBoard(position) && !isSelectingDirection && (int)_gameManager.tutorialManager.modes == 0 )
+        if (_gameManager.playerData.UnlockedLevel == 1 && IsScreenPositionInsideBoard(position) && !isSelectingDirection && _gameManager.tutorialManager.modes == TutorialManager.Modes.tap )
         {
             StartCoroutine(_gameManager.tutorialManager.secondLevelTutorial());
         }

@@ -80,7 +80,7 @@ public class RangeElement
         do
         {
             currentPosition += dir;
-            allElements.Add(new Vector2(currentPosition.x, currentPosition.y));
+            allElements.Add(currentPosition);
         }
         while (currentPosition.x != elementPosition.x || currentPosition.y != elementPosition.y);
 

@@ -9,9 +9,7 @@ public class SaveLevelChanges
 
     public void SaveLevel(GameObject[,] board, LevelEditor levelEditor, string levelName)
     {
-        var puzzleParsed = levelEditor.ConvertBoardToPuzzle();
-
-        SaveInJson(puzzleParsed, levelName);
+        SaveInJson(levelEditor.ConvertBoardToPuzzle(), levelName);
     }
 
     public void SaveInJson(Puzzle puzzleParsed, string levelName)

@@ -107,8 +107,8 @@ public class SwitchLevelPosition
             // colours are those of its closing level.
             if ((j + 1) % 10 == 0 || j == _lvlEditorManager.lvlPackLoader.levelNames.Count - 1)
             {
-                levelPack.colorPrimaryPack = (Color32)_lvlEditorManager.lvlPackLoader.colorPrimaryPack[j];
-                levelPack.colorSecundaryPack = (Color32)_lvlEditorManager.lvlPackLoader.colorSecundaryPack[j];
+                levelPack.colorPrimaryPack = _lvlEditorManager.lvlPackLoader.colorPrimaryPack[j];
+                levelPack.colorSecundaryPack = _lvlEditorManager.lvlPackLoader.colorSecundaryPack[j];
                 SaveInTxt(levelPack, packId);
                 levelPack = new LevelPack();
                 levelPack.levels.Clear();

@@ -40,7 +40,7 @@ public class UndoLoader {
 
     public void SaveUndo(Box box) {
         // Copies blocksTemp, because it is cleared just after and reused for the next move.
-        UndoInfo newUndo = new UndoInfo(box, new List<GameObject>(blocksTemp.ToArray()));
+        UndoInfo newUndo = new UndoInfo(box, new List<GameObject>(blocksTemp));
         undos.Add(newUndo);
         undo_id++;
         blocksTemp.Clear();
