@@ -56,9 +56,9 @@ public class BackgroundElement : MonoBehaviour {
 	}
 	
 	void randomColor() {
-		Color aux = Sprite.color;
-		aux.a = Random.Range(Min, Max);
-		_targetColor = aux;
+		Color targetColor = Sprite.color;
+		targetColor.a = Random.Range(Min, Max);
+		_targetColor = targetColor;
 	}
 
 	public void ResetToInitialAlphaAndStopAnimating()

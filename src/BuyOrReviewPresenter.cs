@@ -202,17 +202,17 @@ public class BuyOrReviewPresenter : MonoBehaviour {
             Transform panelTransform = dialogViews.GetDialogTransform();
 
             // Title
-            const int titleHeight = 3;
-            // titleHeight is a divisor, so the title band is a third of the panel height. For a
-            // 900-high panel the title sits at 450 - 300 * 0.1 = 420 and is 300 * 0.8 = 240 high.
+            const int titleHeightDivisor = 3;
+            // The title band is a third of the panel height. For a 900-high panel the title sits at
+            // 450 - 300 * 0.1 = 420 and is 300 * 0.8 = 240 high.
             GameObject title = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelTitle"), Vector3.zero, Quaternion.identity);
 
             int titleWidth = (int)(panelRectTransform.sizeDelta.x * 0.8);
             title.transform.parent = panelTransform;
-            int titleYPos = (int)(panelRectTransform.sizeDelta.y / 2f - panelRectTransform.sizeDelta.y / titleHeight * 0.1);
+            int titleYPos = (int)(panelRectTransform.sizeDelta.y / 2f - panelRectTransform.sizeDelta.y / titleHeightDivisor * 0.1);
             title.GetComponent<RectTransform>().localPosition = new Vector3(0f, titleYPos, 0f);
             title.GetComponent<RectTransform>().localScale = Vector3.one;
-            title.GetComponent<RectTransform>().sizeDelta = new Vector2(titleWidth, (int)(panelRectTransform.sizeDelta.y / titleHeight * 0.8));
+            title.GetComponent<RectTransform>().sizeDelta = new Vector2(titleWidth, (int)(panelRectTransform.sizeDelta.y / titleHeightDivisor * 0.8));
 
         
             // Option Buttons
@@ -220,7 +220,7 @@ public class BuyOrReviewPresenter : MonoBehaviour {
             // Buttons start 1.1 title bands below the top, so 450 - 330 = 120 for a 900-high
             // panel. Each next button is 1.2 button heights lower. With 100-high buttons they sit
             // at 120, 0 and -120, and firstButtonYPos ends at -240.
-            int firstButtonYPos = (int)(panelRectTransform.sizeDelta.y / 2f - panelRectTransform.sizeDelta.y / titleHeight * 1.1);
+            int firstButtonYPos = (int)(panelRectTransform.sizeDelta.y / 2f - panelRectTransform.sizeDelta.y / titleHeightDivisor * 1.1);
             for (int i = 0; i < 3; i++) {
                 GameObject optionButton = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/FullscreenPanelOptionButton"), Vector3.zero, Quaternion.identity);
                 optionButton.transform.parent = panelTransform;

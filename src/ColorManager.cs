@@ -140,13 +140,13 @@ public class ColorManager{
         {
             text.color = primaryColor;
         }
-        SpriteRenderer[] allTouchableObjects = GameObject.FindObjectsOfType<SpriteRenderer>();
-        foreach (SpriteRenderer Touchable in allTouchableObjects)
+        SpriteRenderer[] allSpriteRenderers = GameObject.FindObjectsOfType<SpriteRenderer>();
+        foreach (SpriteRenderer spriteRenderer in allSpriteRenderers)
         {
-            if (Touchable.gameObject.tag == "touchable") {
-                Touchable.color = primaryColor;
+            if (spriteRenderer.gameObject.tag == "touchable") {
+                spriteRenderer.color = primaryColor;
                 // Every touchable sprite needs a TextMesh on itself or a child.
-                Touchable.gameObject.GetComponentInChildren<TextMesh>().color = secundaryColor;
+                spriteRenderer.gameObject.GetComponentInChildren<TextMesh>().color = secundaryColor;
 
             }
 
@@ -155,12 +155,12 @@ public class ColorManager{
         currentPrimaryColor = primaryColor;
         currentSecundaryColor = secundaryColor;
     }
-    public void SetColorForObjectsOFLevel(SpriteRenderer GO)
+    public void SetColorForObjectsOFLevel(SpriteRenderer spriteRenderer)
     {
-        if (GO.gameObject.tag == "touchable" || GO.gameObject.tag == "warp")
+        if (spriteRenderer.gameObject.tag == "touchable" || spriteRenderer.gameObject.tag == "warp")
         {
-            GO.color = PrimaryColor();
-            GO.gameObject.GetComponentInChildren<TextMesh>().color = SecundaryColor();
+            spriteRenderer.color = PrimaryColor();
+            spriteRenderer.gameObject.GetComponentInChildren<TextMesh>().color = SecundaryColor();
         }  
     }
    
@@ -175,14 +175,14 @@ public class ColorManager{
     /// </summary>
     public IEnumerator LerpColors()
     {
-        Color currentColorPrimaryTemp = currentPrimaryColor;
-        Color currentColorSecundaryTemp = currentSecundaryColor;
+        Color fromPrimaryColor = currentPrimaryColor;
+        Color fromSecundaryColor = currentSecundaryColor;
         Color nextColorPrimary = PrimaryColor();
         Color nextColorSecundary = SecundaryColor();
         float time = 0.0f;
         while (time <= 2f)
         {
-            SetColorForAllObjects(Color.Lerp(currentColorPrimaryTemp, nextColorPrimary, time), Color.Lerp(currentColorSecundaryTemp, nextColorSecundary, time));
+            SetColorForAllObjects(Color.Lerp(fromPrimaryColor, nextColorPrimary, time), Color.Lerp(fromSecundaryColor, nextColorSecundary, time));
             time += 0.03f;
             yield return new WaitForEndOfFrame();
         }

@@ -13,15 +13,12 @@ public class DateTimeManager
 		timeOfPause = timeOfReturn = DateTime.Now;
 	}
 
-	/// <summary>
-	/// Despite the name, this records the current time as the pause time and returns it.
-	/// </summary>
-	public DateTime GetTimeWhenPause()
+	public DateTime RecordTimeOfPause()
 	{
 		return this.timeOfPause = DateTime.Now;
 	}
 
-	public DateTime GetTimeWhenBackFromPause()
+	public DateTime RecordTimeOfReturn()
 	{
 		return this.timeOfReturn = DateTime.Now;
 	}

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class FadeImageColor
 {
-	private static double FADE_IN_DEFAULT_DURATION = 0.3;  
+	private static double FADE_DURATION = 0.3;  
 
 	private Color _fromColor;
 	private Color _toColor;
@@ -47,7 +47,7 @@ public class FadeImageColor
 		while (true)
 		{
 			// Every fade lasts 0.3 s regardless of which factory created it.
-			double fraction = (Time.realtimeSinceStartup - start) / FADE_IN_DEFAULT_DURATION;
+			double fraction = (Time.realtimeSinceStartup - start) / FADE_DURATION;
 			
 			_image.color = Color.Lerp(_fromColor, _toColor, (float)fraction);
 			

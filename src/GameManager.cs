@@ -152,7 +152,7 @@ public class GameManager : MonoBehaviour
 
     [HideInInspector]public bool finishLevel;
 
-    [HideInInspector]public Screens aux;
+    [HideInInspector]public Screens screenBeforeStore;
 
     private void Awake()
     {
@@ -468,7 +468,7 @@ public class GameManager : MonoBehaviour
 
         foreach (var block in finishBlocks)
         {
-            block.GetComponent<SpriteRenderer>().color = loadLevelFromJson.corAux;
+            block.GetComponent<SpriteRenderer>().color = loadLevelFromJson.finishColor;
             block.GetComponent<Animator>().enabled = false;
         }
     }
@@ -506,7 +506,7 @@ public class GameManager : MonoBehaviour
 
     public void ClosePanelBuy()
     {
-        screens = aux;
+        screens = screenBeforeStore;
         StartCoroutine(uiButtons.ClosePanelBuy());
         this.soundManager.PlayUITouch();
     }
@@ -589,13 +589,13 @@ public class GameManager : MonoBehaviour
     public void SaveLevel1Position()
     {
         level1SwitchBtn.color = Color.green;
-        switchLevelPosition.GetLevel1Pos(playerData.CurrentLevel);
+        switchLevelPosition.SetLevel1Pos(playerData.CurrentLevel);
     }
     
     public void SaveLevel2Position()
     {
         level2SwitchBtn.color = Color.green;
-        switchLevelPosition.GetLevel2Pos(playerData.CurrentLevel);
+        switchLevelPosition.SetLevel2Pos(playerData.CurrentLevel);
     }
 
     public void ReplaceLevelPosition()

@@ -245,17 +245,17 @@ public class InputHandler : MonoBehaviour
     public bool IsScreenPositionInsideBoard(Vector3 screenPosition)
     {
         Vector3 worldPosition = ConvertScreenToWorldPosition(screenPosition);
-        var board_Origin_Centered_Up_Right = 14f;
-        var board_Origin_Centered_Down_Left = -1f;
-        return worldPosition.x < board_Origin_Centered_Up_Right && worldPosition.x > board_Origin_Centered_Down_Left
-               && worldPosition.y < board_Origin_Centered_Up_Right && worldPosition.y > board_Origin_Centered_Down_Left;
+        var boardUpperRightLimit = 14f;
+        var boardLowerLeftLimit = -1f;
+        return worldPosition.x < boardUpperRightLimit && worldPosition.x > boardLowerLeftLimit
+               && worldPosition.y < boardUpperRightLimit && worldPosition.y > boardLowerLeftLimit;
     }
 
     public Transform GetTransformClosestToScreenPosition(Vector3 touchPosition)
     {
         Vector3 worldPosition = ConvertScreenToWorldPosition(touchPosition);
         Transform closestTransform = null;
-        float supportivePreviousDistance = float.MaxValue;
+        float closestDistance = float.MaxValue;
         GameObject levelGameObjectsHolder = GameObject.Find("LevelGameObjectsHolder");
         for (int index = 0; index < levelGameObjectsHolder.transform.childCount; index++)
         {
@@ -264,12 +264,12 @@ public class InputHandler : MonoBehaviour
             worldPosition.z = levelGameObject.position.z;
 
             float curDistance = (worldPosition - levelGameObject.position).magnitude;
-            if (curDistance < supportivePreviousDistance)
+            if (curDistance < closestDistance)
             {
                 closestTransform = levelGameObject;
-                supportivePreviousDistance = curDistance;
+                closestDistance = curDistance;
             }
         }
-        return supportivePreviousDistance < 0.7f ? closestTransform : null;
+        return closestDistance < 0.7f ? closestTransform : null;
     }
 }

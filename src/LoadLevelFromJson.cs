@@ -10,12 +10,12 @@ public class LoadLevelFromJson
     /// <summary>
     /// Name of the level whose background is on screen; empty forces a new background.
     /// </summary>
-    public string levelNameAux = string.Empty;
+    public string backgroundLevelName = string.Empty;
 
     /// <summary>
     /// The goals' colour, put back when their blink animation is cancelled.
     /// </summary>
-    public Color corAux;
+    public Color finishColor;
 
     private GameManager _gameManager;
 
@@ -37,7 +37,7 @@ public class LoadLevelFromJson
         _gameManager.CleanLevel();
         _gameManager.SetSelected(null);
         _gameManager.SetSelectingDirection(false);
-        bool isNewLevel = levelName != levelNameAux;
+        bool isNewLevel = levelName != backgroundLevelName;
         if (isNewLevel)
         {
             _gameManager.backgroundElementManager.CleanBackgroundPieces();
@@ -61,19 +61,19 @@ public class LoadLevelFromJson
             _gameManager.board[(int)rangeElement.position.x, (int)rangeElement.position.y] = piece;
         }
 
-        corAux = _gameManager.colorManager.PrimaryColor();
+        finishColor = _gameManager.colorManager.PrimaryColor();
         foreach (Goal goal in puzzle.goals)
         {
             GameObject finish = Object.Instantiate(_gameManager.finish_prefab, goal.position, Quaternion.identity);
             finish.transform.parent = holder;
-            finish.GetComponent<SpriteRenderer>().color = corAux;
+            finish.GetComponent<SpriteRenderer>().color = finishColor;
         }
 
         _gameManager.solutionRecorder.numberOfLevel = levelName;
 
         if (isNewLevel)
         {
-            levelNameAux = levelName;
+            backgroundLevelName = levelName;
             yield return mono.StartCoroutine(_gameManager.backgroundElementManager.CreateBackground(Mathf.Max(puzzle.width, puzzle.height)));
         }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SolutionLoader
 {
-    public Solution solutionLoader = new Solution();
+    public Solution loadedSolution = new Solution();
     public int index;
     private bool loaded;
 
@@ -36,7 +36,7 @@ public class SolutionLoader
                 loaded = true;
                 string result = Resources.Load<TextAsset>(numberOfLevel + "Solution").ToString();
                 Debug.Log(result);
-                solutionLoader = JsonUtility.FromJson<Solution>(result);
+                loadedSolution = JsonUtility.FromJson<Solution>(result);
                 DebugSolution();
             }
             else
@@ -49,7 +49,7 @@ public class SolutionLoader
 
     public void DebugSolution()
     {
-        foreach (SolutionStep solStep in solutionLoader.solution)
+        foreach (SolutionStep solStep in loadedSolution.solution)
         {
             Debug.Log(solStep.direction);
             Debug.Log(solStep.rangeElements.position);
@@ -59,7 +59,7 @@ public class SolutionLoader
 
     public void CleanSolutionLoader()
     {
-        solutionLoader.solution.Clear();
+        loadedSolution.solution.Clear();
         index = 0;
     }
 
@@ -79,8 +79,8 @@ public class SolutionLoader
             {
                 // The recorded position must land on a box collider. CheckTouch returns null for
                 // empty points, "Finish" and "Blocks".
-                var pos = CheckTouch(solutionLoader.solution[i].rangeElements.position);
-                yield return _gameManager.StartCoroutine(pos.GetComponent<Box>().ExtendBox(solutionLoader.solution[i].direction));
+                var piece = CheckTouch(loadedSolution.solution[i].rangeElements.position);
+                yield return _gameManager.StartCoroutine(piece.GetComponent<Box>().ExtendBox(loadedSolution.solution[i].direction));
             }
 
             // Marks the shown steps so that later calls do not replay them.

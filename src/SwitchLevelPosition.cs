@@ -27,13 +27,13 @@ public class SwitchLevelPosition
     /// <summary>
     /// The two positions may be set in either order. Swap acts only once both are set.
     /// </summary>
-    public void GetLevel1Pos(int pos1)
+    public void SetLevel1Pos(int pos1)
     {
         level1 = pos1;
         Swap(_lvlEditorManager.lvlPackLoader.levelNames, level1, level2);
     }
 
-    public void GetLevel2Pos(int pos2)
+    public void SetLevel2Pos(int pos2)
     {
         level2 = pos2;
         Swap(_lvlEditorManager.lvlPackLoader.levelNames, level1, level2);

@@ -243,7 +243,7 @@ public class UIButtons
             _gameManager.selectedTransform = null;
 
             _gameManager.backgroundElementManager.CleanBackgroundPieces();
-            _loadLevelFromJson.levelNameAux = string.Empty;
+            _loadLevelFromJson.backgroundLevelName = string.Empty;
             foreach(GameObject objectToDesative in _gameManager.objectsFromLevel){
                 objectToDesative.SetActive(false);
             }
@@ -404,7 +404,7 @@ public class UIButtons
              _analytics.LogStoreClick();
             
             // Remembers which screen to return to when the store closes.
-            _gameManager.aux = _gameManager.screens;
+            _gameManager.screenBeforeStore = _gameManager.screens;
             _gameManager.screens = GameManager.Screens.store;
 
             _gameManager.panelBuy.SetActive(true);
